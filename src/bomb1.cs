@@ -24,7 +24,12 @@ public class bomb1 : MonoBehaviour
     {
         switch (command)
         {
-            // Any other command, "zero" included, matches no case and leaves the bomb untouched.
+            // Any other command matches no case and leaves the bomb untouched.
+            case "zero":
+                Instantiate(zero, transform.position, transform.rotation);
+                Destroy(gameObject);
+                break;
+
             case "one":
                 Instantiate(one, transform.position, transform.rotation);
                 // The copy is made from this transform first; Destroy then removes this bomb at
