@@ -47,7 +47,7 @@ public static class Example
     }
 
     /// <summary>The first active object of that name whose collider, if it has one, is enabled.</summary>
-    public static GameObject Find(string name) =>
+    static GameObject Find(string name) =>
         Scene.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy && (o.collider == null || o.collider.enabled));
 
     static string Run(double seconds)

@@ -81,7 +81,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public override string name => gameObject.name;
         public string tag => gameObject.tag;
         public Transform transform => gameObject.transform;
         public AudioSource audio => gameObject.audio;
