@@ -24,7 +24,7 @@ public static class Example
     public static string Start()
     {
         Scene.Open(Level0);
-        return Run(1);
+        return Run(Scene.FrameTime);
     }
 
     /// <summary>click NAME, tap NAME, select NAME WORD, escape or wait SECONDS.</summary>
