@@ -258,12 +258,12 @@ namespace UnityEngine
         /// <summary>Starts afresh with level 0, built again by the same builder on LoadLevel.</summary>
         public static void Open(Action level0)
         {
-            Objects.Clear(); Events.Clear(); routines.Clear(); destroyed.Clear();
+            Events.Clear(); destroyed.Clear();
             now = levelLoaded = 0;
             keyPressed = KeyCode.None;
             QuitRequested = loadRequested = false;
             buildLevel0 = level0;
-            level0();
+            Load();
         }
 
         /// <summary>Takes a new object out of the scene, to be copied by Instantiate.</summary>
@@ -299,11 +299,16 @@ namespace UnityEngine
             keyDown = KeyCode.None;
             if (!loadRequested) return false;
             loadRequested = false;
+            Load();
+            return true;
+        }
+
+        static void Load()
+        {
             Objects.Clear();
             routines.Clear();
             levelLoaded = now;
             buildLevel0();
-            return true;
         }
 
         /// <summary>Runs a coroutine to its next yield.</summary>
