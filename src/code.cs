@@ -12,14 +12,14 @@ public class code : MonoBehaviour {
     }
 
     /// <summary>
-    /// Integer Range excludes i, so each slot swaps with an earlier one. Only four entries are
-    /// placed, so both arrays need at least four.
+    /// Integer Range excludes its upper bound, so r is 0..i and a slot may keep its entry. Only
+    /// four entries are placed, so both arrays need at least four.
     /// </summary>
     public static void shuffle(GameObject[] arr)
     {
         for (int i = arr.Length - 1; i > 0; i--)
         {
-            int r = UnityEngine.Random.Range(0, i);
+            int r = UnityEngine.Random.Range(0, i + 1);
             GameObject tmp = arr[i];
             arr[i] = arr[r];
             arr[r] = tmp;

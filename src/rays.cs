@@ -182,29 +182,29 @@ public class rays : MonoBehaviour {
 		
 		green=0;
 		yellow=0;
-		// A digit that is not in place counts as misplaced only if it matches a neighbouring
-		// player slot. The code 1234 against the guess 2134 gives 2 right and 2 misplaced.
+		// A digit that is not in place counts as misplaced if it matches any other player slot.
+		// The code 1234 against the guess 2134 gives 2 right and 2 misplaced.
 		if(hits[0].collider.tag==hits2[0].collider.tag){
 			green++;}
-			else if(hits[0].collider.tag==hits2[1].collider.tag){
+			else if(hits[0].collider.tag==hits2[1].collider.tag||hits[0].collider.tag==hits2[2].collider.tag||hits[0].collider.tag==hits2[3].collider.tag){
 				yellow++;
 			}
 		
 		if(hits[1].collider.tag==hits2[1].collider.tag){
 			green++;}
-			else if(hits[1].collider.tag==hits2[0].collider.tag||hits[1].collider.tag==hits2[2].collider.tag){
+			else if(hits[1].collider.tag==hits2[0].collider.tag||hits[1].collider.tag==hits2[2].collider.tag||hits[1].collider.tag==hits2[3].collider.tag){
 				yellow++;
 			}
 		
 		if(hits[2].collider.tag==hits2[2].collider.tag){
 			green++;}
-			else if(hits[2].collider.tag==hits2[1].collider.tag||hits[2].collider.tag==hits2[3].collider.tag){
+			else if(hits[2].collider.tag==hits2[0].collider.tag||hits[2].collider.tag==hits2[1].collider.tag||hits[2].collider.tag==hits2[3].collider.tag){
 				yellow++;
 			}
 		
 		if(hits[3].collider.tag==hits2[3].collider.tag){
 			green++;}
-			else if(hits[3].collider.tag==hits2[2].collider.tag){
+			else if(hits[3].collider.tag==hits2[0].collider.tag||hits[3].collider.tag==hits2[1].collider.tag||hits[3].collider.tag==hits2[2].collider.tag){
 				yellow++;
 			}
 		
@@ -312,9 +312,8 @@ public class rays : MonoBehaviour {
 	
 	void shuffle (GameObject[] arr) {
 		for (int i = arr.Length - 1; i > 0; i--) {
-			// The int overload excludes its upper bound, so r is 0..i-1 and arr[i] always swaps
-			// with an earlier element.
-			int r = Random.Range(0,i);
+			// The int overload excludes its upper bound, so r is 0..i and arr[i] may stay in place.
+			int r = Random.Range(0,i+1);
 			GameObject tmp = arr[i];
 			arr[i] = arr[r];	
 			arr[r] = tmp;

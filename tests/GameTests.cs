@@ -190,6 +190,13 @@ public class GameTests
         Guess(2, 1, 3, 4);
         Assert.Equal("2", Text("gre"));
         Assert.Equal("2", Text("red"));
+
+        Open();
+        Round();
+        SetCode1234();
+        Guess(3, 4, 1, 2);
+        Assert.Equal("0", Text("gre"));
+        Assert.Equal("4", Text("red"));
     }
 
     [Fact]
