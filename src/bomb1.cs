@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class bomb1 : MonoBehaviour
@@ -14,8 +13,6 @@ public class bomb1 : MonoBehaviour
     public GameObject seven;
     public GameObject eight;
     public GameObject nine;
-
-    private static Dictionary<string, int> ai;
 
     /// <summary>
     /// Replaces this bomb with the prefab for the chosen digit, at the same position and rotation.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;using System.Runtime.InteropServices ;
-using System.Collections.Generic ;
 
 /// <summary>
 /// Handles taps. Slots open the number pad and pad keys fill the chosen slot. This class also shows
@@ -22,7 +21,6 @@ public class selection : MonoBehaviour
 	public GameObject eight;
 	public GameObject nine;
 	public GameObject target ;
-static	Dictionary<string,int> aj;
 		void Awake(){
 		
 			AdMobAndroid.init("YOUR_ADMOB_PUBLISHER_ID");
